@@ -1,0 +1,49 @@
+using System.Collections;
+using UnityEngine;
+
+public class HairRandomStop : HairParent
+{
+	[Header("最短表示時間")]
+	public float enableTimeMin = 0f;
+
+	[Header("最長表示時間")]
+	public float enableTimeMax = 0f;
+
+	[Header("最短非表示時間")]
+	public float disableTimeMin = 1.5f;
+
+	[Header("最長非表示時間")]
+	public float disableTimeMax = 2.5f;
+
+	[Header("最短ストップ時間")]
+	public float stopTimeMin = 0.1f;
+
+	[Header("最長ストップ時間")]
+	public float stopTimeMax = 0.5f;
+
+	protected override float FirstOffsetTime() { return Random.Range(0f, disableTimeMin); }
+
+	protected override float NextDisableTime() { return Random.Range(disableTimeMin, disableTimeMax); }
+
+	protected override float NextEnableTime() { return Random.Range(enableTimeMin, enableTimeMax); }
+	
+	protected override IEnumerator WaitEnable(float interval)
+	{
+		yield return new WaitForSeconds(interval);
+
+		hairAnimator.SetTrigger("stop");
+	}
+
+	private IEnumerator stopEnable(float interval)
+	{
+		yield return new WaitForSeconds(interval);
+
+		hairAnimator.SetTrigger("end");
+	}
+
+	public void eventHairStopEnd()
+	{
+		StopCoroutine(coroutine);
+		coroutine = StartCoroutine(stopEnable(Random.Range(stopTimeMin, stopTimeMax)));
+	}
+}

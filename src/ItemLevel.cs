@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ItemLevel : MonoBehaviour
+{
+    public Sprite[] sprites;
+
+    public void Initialize(int level)
+    {
+        GetComponent<SpriteRenderer>().sprite = sprites[level - 1];
+    }
+}
