@@ -39,7 +39,7 @@ public abstract class FibrousRootParent : MonoBehaviour
         // 非表示 -> 表示までの時間待ち
         yield return new WaitForSeconds(interval);
         thisCollider.enabled = true;
-        if (SingletonMonoBehaviour<GameManager>.Instance.GameState >= GameState.Start && (int)SingletonMonoBehaviour<GameManager>.Instance.GameState < (int)GameState.SideMultiwayGirlDead)
+        if (SingletonMonoBehaviour<GameManager>.Instance.GameState >= GameState.Main && (int)SingletonMonoBehaviour<GameManager>.Instance.GameState < (int)GameState.GoalEnding)
         {
             if (-Camera.main.orthographicSize <= transform.position.y && transform.position.y <= Camera.main.orthographicSize)
             {

@@ -11,7 +11,7 @@ public class GameData : ScriptableObject
     public int ClearedStageCount { get { return stages.ToList().Count(stage => stage.IsCleared); } }
 
     // Unlock済みのステージ（一つ先まで、今挑戦可能なステージは含まない）
-    public int ViewedStageCount { get { return stages.ToList().Count(stage => stage.StageState >= StageState.READY) + 1; } }
+    public int ViewedStageCount { get { return stages.ToList().Count(stage => stage.StageState >= StageState.Skipped) + 1; } }
 
     public void FindStageData(int index, Action<StageData> action)
     {

@@ -15,7 +15,7 @@ public class ParticleDestroyer : MonoBehaviour
 			interval = Mathf.Max(ps.startLifetime, interval);
 		});
 
-		transform.FindAllChildrensComponent<ParticleSystem> (ps => {
+		transform.FindAllChildComponent<ParticleSystem> (ps => {
 			interval = Mathf.Max(ps.startLifetime, interval);
 		});
 

@@ -30,4 +30,5 @@ public enum RadishType
 	Sudou2,                     ///< スドウ2
 	Sudou3,                     ///< スドウ3
 	Sudou4,                     ///< スドウ4
+	White,                      ///< 白
 }

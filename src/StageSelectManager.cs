@@ -75,7 +75,7 @@ public class StageSelectManager : SingletonMonoBehaviour<StageSelectManager>
 		// Before Last_Cleared the right overscroll is zeroed, so OnScrollToEnd and
 		// TransitionToLoadingStage add nothing past the last stage.
 		var lastStage = GameDataManager.LastStage().StageState;
-		if (lastStage >= StageState.Last_Cleared)
+		if (lastStage >= StageState.Cleared)
 			micButton.gameObject.SetActive(true);
 		else
 			scrollOverLeft.limitRight = 0;
