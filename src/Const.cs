@@ -19,6 +19,7 @@ public static class Const
     public const string StageEndIndexTag = "StageEndIndex";
     public const string TransitionFromLoadingStageTag = "TransitionFromLoadingStage";
     public const string ScreenshotPathTag = "ScreenshotPath";
+    public const string TimeRecordTag = "TimeRecord";
     public const string DefaultScreenHalfWidthTag = "DefaultScreenHalfWidth";
     public const string DefaultScreenHalfHeightTag = "DefaultScreenHalfHeight";
 
