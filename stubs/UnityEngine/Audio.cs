@@ -24,7 +24,7 @@ namespace UnityEngine
 
         public bool isPlaying { get { return playing && left < 0f && (loop || Host.Now < end); } }
 
-        void Log(string what) { Host.Write("[audio] " + what + " " + (last ? last.name : "") + " on " + gameObject.name); }
+        void Log(string what) { Host.Write("[audio] " + what + " " + (last ? last.name : "") + " on " + gameObject.name + (mute ? " (muted)" : "")); }
 
         public void Play()
         {

@@ -389,7 +389,13 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-                t.TypeInitializer?.Invoke(null, null);
+                if (t.TypeInitializer == null) continue;
+                // a type initializer runs once per process; its body is called again directly, as a domain reload would
+                var rerun = new System.Reflection.Emit.DynamicMethod("Reinitialize", null, Type.EmptyTypes, typeof(Host).Module, true);
+                var il = rerun.GetILGenerator();
+                il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
+                il.Emit(System.Reflection.Emit.OpCodes.Ret);
+                ((Action)rerun.CreateDelegate(typeof(Action)))();
             }
         }
 
