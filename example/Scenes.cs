@@ -12,6 +12,7 @@ public static partial class Scenes
     public static void Register()
     {
         Host.RegisterScene("Title", Title);
+        RegisterStageSelect();
         Host.RegisterScene("AppliStoreDialog", () => { });
         Host.RegisterScene("ShareDialog", () => { });
     }

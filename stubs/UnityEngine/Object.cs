@@ -306,6 +306,7 @@ namespace UnityEngine
                 map[c] = nc;
             }
             if (parent != null) g.transform.SetParentRaw(parent);
+            g.transform.localPosition = src.localPosition; g.transform.localRotation = src.localRotation; g.transform.localScale = src.localScale; // STAGE-LOCAL FIX
             foreach (Transform child in src) Clone(child, g.transform, map, created);
         }
 
