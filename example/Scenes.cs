@@ -12,6 +12,8 @@ public static partial class Scenes
     public static void Register()
     {
         Host.RegisterScene("Title", Title);
+        RegisterPrefabs();
+        RegisterStage();
         RegisterStageSelect();
         Host.RegisterScene("AppliStoreDialog", () => { });
         Host.RegisterScene("ShareDialog", () => { });

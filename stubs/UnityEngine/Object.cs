@@ -79,7 +79,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool enabledSelf = true;
+        internal bool enabledSelf = true;
         internal bool awoken, started, enableSent;
 
         public bool enabled
@@ -281,10 +281,6 @@ namespace UnityEngine
             finally { Host.deferDepth--; }
             var root = (GameObject)map[source];
             root.name = source.name + "(Clone)";
-            var st = source.transform;
-            root.transform.localPosition = st.localPosition;
-            root.transform.localRotation = st.localRotation;
-            root.transform.localScale = st.localScale;
             if (parent != null) root.transform.SetParent(parent, false);
             place?.Invoke(root.transform);
             Host.Activate(created);
@@ -303,10 +299,13 @@ namespace UnityEngine
             {
                 var nc = (Component)Activator.CreateInstance(c.GetType(), true);
                 g.Attach(nc);
+                if (c is Behaviour b) ((Behaviour)nc).enabledSelf = b.enabledSelf;
                 map[c] = nc;
             }
             if (parent != null) g.transform.SetParentRaw(parent);
-            g.transform.localPosition = src.localPosition; g.transform.localRotation = src.localRotation; g.transform.localScale = src.localScale; // STAGE-LOCAL FIX
+            g.transform.localPosition = src.localPosition;
+            g.transform.localRotation = src.localRotation;
+            g.transform.localScale = src.localScale;
             foreach (Transform child in src) Clone(child, g.transform, map, created);
         }
 
