@@ -1,5 +1,5 @@
 /*
- * Stand-in for the game's prefab files: the four stage blocks with their obstacles (hairs with
+ * Stand-in for the game's prefab files: the stage blocks (the first one plain) with their obstacles (hairs with
  * their clips' events, sensors, fibrous roots, items, a sparrow spawner), the status-ailment
  * zones, the gorilla, the sparrow, the item level and the girl.
  */
@@ -18,6 +18,7 @@ public static partial class Scenes
 
     static void RegisterPrefabs()
     {
+        Host.Prefab("StageBlocks/StageBlock0", g => Block(g));
         Host.Prefab("StageBlocks/StageBlock1", g =>
         {
             var b = Block(g);
