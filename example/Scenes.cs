@@ -14,6 +14,7 @@ public static partial class Scenes
         Host.RegisterScene("Title", Title);
         RegisterPrefabs();
         RegisterStage();
+        RegisterMenus();
         RegisterStageSelect();
         Host.RegisterScene("AppliStoreDialog", () => { });
         Host.RegisterScene("ShareDialog", () => { });
