@@ -1,6 +1,6 @@
 /*
  * Waits for the largest startLifetime among the particle systems that FindComponent and
- * FindAllChildrensComponent visit, then destroys its GameObject.
+ * FindAllChildComponent visit, then destroys its GameObject.
  */
 using UnityEngine;
 using System.Collections;

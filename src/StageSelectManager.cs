@@ -72,7 +72,7 @@ public class StageSelectManager : SingletonMonoBehaviour<StageSelectManager>
 		StartCoroutine (LateStart());
 		StartCoroutine(voiceLoop());
 		
-		// Before Last_Cleared the right overscroll is zeroed, so OnScrollToEnd and
+		// Before the last stage is Cleared the right overscroll is zeroed, so OnScrollToEnd and
 		// TransitionToLoadingStage add nothing past the last stage.
 		var lastStage = GameDataManager.LastStage().StageState;
 		if (lastStage >= StageState.Cleared)
