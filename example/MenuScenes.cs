@@ -48,9 +48,8 @@ public static partial class Scenes
     static void OptionScene()
     {
         var option = Add<OptionManager>("Option");
-        option.fadeEventReceiver = Add<FadeEventReceiver>("OptionCanvas");
+        option.fadeEventReceiver = Fade("OptionCanvas", null, "End");
         option.canvasAnimator = option.fadeEventReceiver.Animator;
-        Host.Tie(option.canvasAnimator, "End", 0.5f, "EndFadeOut");
         var canvas = option.canvasAnimator.transform;
 
         option.versionText = Label("Version", canvas);
@@ -69,9 +68,8 @@ public static partial class Scenes
     static void ReviewDialogScene()
     {
         var review = Add<ReviewDialogManager>("ReviewDialog");
-        review.fadeEventReceiver = Add<FadeEventReceiver>("ReviewCanvas");
+        review.fadeEventReceiver = Fade("ReviewCanvas", null, "End");
         review.canvasAnimator = review.fadeEventReceiver.Animator;
-        Host.Tie(review.canvasAnimator, "End", 0.5f, "EndFadeOut");
         var canvas = review.canvasAnimator.transform;
 
         Button("Yes", canvas, () => { review.Review(true); review.canvasAnimator.SetTrigger("End"); });

@@ -54,6 +54,14 @@ public static partial class Scenes
         return button;
     }
 
+    /// <summary>A fade whose fade-out clip (started by this trigger) ends in EndFadeOut.</summary>
+    public static FadeEventReceiver Fade(string name, Transform parent, string fadeOutTrigger)
+    {
+        var fade = Add<FadeEventReceiver>(name, parent);
+        Host.Tie(fade.Animator, fadeOutTrigger, 0.5f, "EndFadeOut");
+        return fade;
+    }
+
     public static Camera MainCamera(Transform parent = null)
     {
         var camera = Add<Camera>("Main Camera", parent);

@@ -161,14 +161,6 @@ public static partial class Scenes
         return saitou;
     }
 
-    /// <summary>A fade whose FadeOut clip ends in EndFadeOut.</summary>
-    static FadeEventReceiver StageFade(Transform parent)
-    {
-        var fade = Add<FadeEventReceiver>("Fade", parent);
-        Host.Tie(fade.Animator, "FadeOut", 0.5f, "EndFadeOut");
-        return fade;
-    }
-
     static Button StageButton(string name, Transform parent, System.Action onClick)
     {
         var button = Button(name, parent, onClick);
@@ -181,7 +173,7 @@ public static partial class Scenes
         var success = UI("SuccessResult", null, false).AddComponent<SuccessManager>();
         var root = success.transform;
         success.sceneChanger = Add<SceneChanger>("SceneChanger", root);
-        success.fadeEventReceiver = StageFade(root);
+        success.fadeEventReceiver = Fade("Fade", root, "FadeOut");
         success.canvasAnimator = success.gameObject.AddComponent<Animator>();
         Host.Tie(success.canvasAnimator, "Close", 0.5f, go => success.fadeEventReceiver.Animator.SetTrigger("FadeOut"));
         success.transitionAnimator = Add<Animator>("Transition", root);
@@ -204,7 +196,7 @@ public static partial class Scenes
         var failed = UI("FailedResult", null, false).AddComponent<FailedManager>();
         var root = failed.transform;
         failed.sceneChanger = Add<SceneChanger>("SceneChanger", root);
-        var fade = failed.fadeEventReceiver = StageFade(root);
+        var fade = failed.fadeEventReceiver = Fade("Fade", root, "FadeOut");
         failed.canvasCamera = camera;
         failed.rectangleTransform = (RectTransform)UI("Rectangle", root).transform;
         failed.loadingStageTransitionAnimator = Add<Animator>("Transition", root);

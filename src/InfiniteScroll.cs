@@ -18,12 +18,15 @@ public class InfiniteScroll : MonoBehaviour
 	/// 最初のアイテムの位置
 	public float offset;
 
+	RectTransform content;
+	IInfiniteScrollSetup[] setups;
 	RectTransform[] items;
 	int[] itemIndexes;
 
 	void Awake()
 	{
-		var content = GetComponent<ScrollRect>().content;
+		content = GetComponent<ScrollRect>().content;
+		setups = GetComponents<IInfiniteScrollSetup>();
 		itemBase.gameObject.SetActive(false);
 		items = new RectTransform[instantiateItemCount];
 		itemIndexes = new int[instantiateItemCount];
@@ -33,12 +36,11 @@ public class InfiniteScroll : MonoBehaviour
 			items[i].gameObject.SetActive(true);
 			itemIndexes[i] = int.MinValue;
 		}
-		foreach (var setup in GetComponents<IInfiniteScrollSetup>()) setup.OnPostSetupItems();
+		foreach (var setup in setups) setup.OnPostSetupItems();
 	}
 
 	void Update()
 	{
-		var content = GetComponent<ScrollRect>().content;
 		var first = Mathf.FloorToInt((-content.anchoredPosition.x - offset) / itemWidth) - instantiateItemCount / 2 + 1;
 		for (int index = first; index < first + instantiateItemCount; index++)
 		{
@@ -46,7 +48,7 @@ public class InfiniteScroll : MonoBehaviour
 			if (itemIndexes[slot] == index) continue;
 			itemIndexes[slot] = index;
 			items[slot].anchoredPosition = new Vector2(offset + itemWidth * index, items[slot].anchoredPosition.y);
-			foreach (var setup in GetComponents<IInfiniteScrollSetup>()) setup.OnUpdateItem(index, items[slot].gameObject);
+			foreach (var setup in setups) setup.OnUpdateItem(index, items[slot].gameObject);
 		}
 	}
 

@@ -15,12 +15,7 @@ public class LocalScaleTo : MonoBehaviour
     IEnumerator Scale(Vector3 to, float duration, Action onEnd, EasingType easingType)
     {
         var from = transform.localScale;
-        for (var t = 0f; t < 1f; t += Time.deltaTime / duration)
-        {
-            var e = easingType == EasingType.Smooth ? AnimationCurveExtensions.Smooth01.Evaluate(t) : t;
-            transform.localScale = Vector3.Lerp(from, to, e);
-            yield return null;
-        }
+        yield return MonoBehaviourExtensions.Ease(duration, easingType, e => transform.localScale = Vector3.Lerp(from, to, e));
         transform.localScale = to;
         onEnd();
     }

@@ -14,12 +14,7 @@ public class RotateTo : MonoBehaviour
     IEnumerator Rotate(Quaternion to, float duration, EasingType easingType)
     {
         var from = transform.rotation;
-        for (var t = 0f; t < 1f; t += Time.deltaTime / duration)
-        {
-            var e = easingType == EasingType.Smooth ? AnimationCurveExtensions.Smooth01.Evaluate(t) : t;
-            transform.rotation = Quaternion.Lerp(from, to, e);
-            yield return null;
-        }
+        yield return MonoBehaviourExtensions.Ease(duration, easingType, e => transform.rotation = Quaternion.Lerp(from, to, e));
         transform.rotation = to;
     }
 }

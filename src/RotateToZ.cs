@@ -17,12 +17,7 @@ public class RotateToZ : MonoBehaviour
     IEnumerator Rotate(float angle, float duration, EasingType easingType)
     {
         var from = transform.localEulerAngles.z;
-        for (var t = 0f; t < 1f; t += Time.deltaTime / duration)
-        {
-            var e = easingType == EasingType.Smooth ? AnimationCurveExtensions.Smooth01.Evaluate(t) : t;
-            transform.SetLocalEulerAnglesZ(from + angle * e);
-            yield return null;
-        }
+        yield return MonoBehaviourExtensions.Ease(duration, easingType, e => transform.SetLocalEulerAnglesZ(from + angle * e));
         transform.SetLocalEulerAnglesZ(from + angle);
     }
 }

@@ -118,17 +118,12 @@ namespace UnityEngine
             if (deferDepth > 0) deferred.Add(g);
         }
 
+        /// <summary>Once no build or copy is under way, wakes what they created: Awake, OnEnable.</summary>
         internal static void EndDefer()
         {
             if (deferDepth > 0) return;
             var list = deferred;
             deferred = new List<GameObject>();
-            Activate(list);
-        }
-
-        internal static void Activate(List<GameObject> list)
-        {
-            if (deferDepth > 0) return;
             foreach (var g in list)
                 if (!g.destroyed && !g.asset)
                     foreach (var c in g.components.ToList()) Refresh(c);

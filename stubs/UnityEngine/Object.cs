@@ -270,11 +270,10 @@ namespace UnityEngine
             }
             var source = original as GameObject ?? (original as Component).gameObject;
             var map = new Dictionary<object, object>();
-            var created = new List<GameObject>();
             Host.deferDepth++;
             try
             {
-                Clone(source.transform, null, map, created);
+                Clone(source.transform, null, map);
                 foreach (var pair in map.ToList())
                     if (pair.Key is Component c) CopyFields(c, pair.Value, map);
             }
@@ -283,15 +282,14 @@ namespace UnityEngine
             root.name = source.name + "(Clone)";
             if (parent != null) root.transform.SetParent(parent, false);
             place?.Invoke(root.transform);
-            Host.Activate(created);
+            Host.EndDefer();
             return (T)map[original];
         }
 
-        static void Clone(Transform src, Transform parent, Dictionary<object, object> map, List<GameObject> created)
+        static void Clone(Transform src, Transform parent, Dictionary<object, object> map)
         {
             var s = src.gameObject;
             var g = new GameObject(s.name, s.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
-            created.Add(g);
             g.SetActiveSilently(s.activeSelf);
             map[s] = g;
             map[src] = g.transform;
@@ -306,7 +304,7 @@ namespace UnityEngine
             g.transform.localPosition = src.localPosition;
             g.transform.localRotation = src.localRotation;
             g.transform.localScale = src.localScale;
-            foreach (Transform child in src) Clone(child, g.transform, map, created);
+            foreach (Transform child in src) Clone(child, g.transform, map);
         }
 
         static IEnumerable<FieldInfo> Fields(Type type)

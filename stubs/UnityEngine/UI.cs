@@ -172,8 +172,8 @@ namespace UnityEngine
         /// <summary>Clicks the active, enabled, interactable Button on the object of this name, then runs a frame; false (and nothing done) when there is none or no enabled EventSystem.</summary>
         public static bool Click(string objectName)
         {
-            var b = Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.gameObject.name == objectName && x.enabled && x.interactable);
-            if (!b || !EventSystem.current) return false;
+            var b = Control<Button>(objectName);
+            if (!b) return false;
             b.onClick.Invoke();
             Frame();
             return true;
@@ -182,11 +182,18 @@ namespace UnityEngine
         /// <summary>Sets the value of the active, enabled, interactable Slider on the object of this name, then runs a frame; false as Click.</summary>
         public static bool Slide(string sliderName, float value)
         {
-            var s = Object.FindObjectsOfType<Slider>().FirstOrDefault(x => x.gameObject.name == sliderName && x.enabled && x.interactable);
-            if (!s || !EventSystem.current) return false;
+            var s = Control<Slider>(sliderName);
+            if (!s) return false;
             s.value = value;
             Frame();
             return true;
+        }
+
+        /// <summary>The active, enabled, interactable control on the object of this name; null without an enabled EventSystem.</summary>
+        static T Control<T>(string objectName) where T : Selectable
+        {
+            if (!EventSystem.current) return null;
+            return Object.FindObjectsOfType<T>().FirstOrDefault(x => x.gameObject.name == objectName && x.enabled && x.interactable);
         }
     }
 }
