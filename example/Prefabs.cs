@@ -28,7 +28,7 @@ public static partial class Scenes
             var target = Hair<HairNormal>(b, 2.3f, Cycle, h => { h.firstOffsetTime = 1000f; h.enableTime = 1f; h.disableTime = 5f; }, "SensorHair");
             Sensor<HairSensor>(b, 1.3f).hairNormal = target;
             Item<ItemFHair, FHair>(b, 3.2f);
-            Sensor<FibrousRootSensor>(b, 4.2f).fibrousRoot = Root<FibrousRoot>(b, 4.2f, r => r.firstOffsetTime = 1000f, "SensorRoot");
+            Sensor<FibrousRootSensor>(b, 4.2f).fibrousRoot = Root<FibrousRoot>(b, 4.2f, r => { r.firstOffsetTime = 1000f; r.enableTime = 1f; r.disableTime = 5f; }, "SensorRoot");
         });
         Host.Prefab("StageBlocks/StageBlock2", g =>
         {
@@ -64,7 +64,7 @@ public static partial class Scenes
             Hair<HairRandomSlow>(b, -1.6f, SlowCycle, h => { h.enableTimeMin = 0.5f; h.enableTimeMax = 1.5f; });
             Item<ItemSlip, Slip>(b, -0.6f);
             Hair<HairRandomStop>(b, 0.4f, StopCycle, h => { h.enableTimeMin = 0.5f; h.enableTimeMax = 1f; });
-            Sensor<FibrousRootSensorJustOnce>(b, 1.3f).fibrousRoot = Root<FibrousRoot>(b, 1.3f, r => r.firstOffsetTime = 1000f, "SensorRoot");
+            Sensor<FibrousRootSensorJustOnce>(b, 1.3f).fibrousRoot = Root<FibrousRoot>(b, 1.3f, r => { r.firstOffsetTime = 1000f; r.enableTime = 1f; r.disableTime = 5f; }, "SensorRoot");
             Hair<HairOrder>(b, 2.3f, Cycle, h => { h.disableTime = new[] { 1f, 2f }; h.enableTime = new[] { 0.5f, 1f }; });
             Root<FibrousRootRandom>(b, 0f, r => { r.enableTimeMin = 0.5f; r.enableTimeMax = 1f; });
             Root<FibrousRootRandomSelect>(b, 1f, r => { r.disableTime = new[] { 1f, 2f }; r.enableTime = new[] { 0.5f }; });
@@ -78,7 +78,7 @@ public static partial class Scenes
             g.AddComponent<Gorilla>();
             Box(g, 1.5f, 1.5f);
             Add<SpriteRenderer>("GorillaSprite", g.transform);
-            // the climb clip loops while "Climb" is on: it lifts the gorilla and calls OnPlaySE every second
+            // the climb clip of its "Level" loops while "Climb" is on: it lifts the gorilla and calls OnPlaySE every second
             Host.Tie(g.AddComponent<Animator>(), null, 0f, Climbing);
         });
 
@@ -208,7 +208,7 @@ public static partial class Scenes
             var animator = gorilla.GetComponent<Animator>();
             if (animator && animator.isActiveAndEnabled && animator.GetBool("Climb"))
             {
-                gorilla.transform.position += new Vector3(0f, 1.5f * Time.deltaTime, 0f);
+                gorilla.transform.position += new Vector3(0f, 1.5f * animator.GetInteger("Level") * Time.deltaTime, 0f);
                 if ((uho += Time.deltaTime) >= 1f) { uho = 0f; gorilla.SendMessage("OnPlaySE", "uho"); }
             }
             Host.After(0f, step);

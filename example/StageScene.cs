@@ -204,7 +204,10 @@ public static partial class Scenes
         StageButton("Retry", root, () => { failed.OnRetry(); fade.Animator.SetTrigger("FadeOut"); });
         StageButton("StageSelect", root, () => { failed.OnStageSelect(); fade.Animator.SetTrigger("FadeOut"); });
         StageButton("DeveloperStore", root, failed.OpenDeveloperStore);
-        failed.skipButton = StageButton("Skip", root, () => { failed.OpenSkip(); failed.OnSkip(); });
+        var skipDialog = UI("SkipDialog", root, false);
+        failed.skipButton = StageButton("Skip", root, () => { skipDialog.SetActive(true); failed.OpenSkip(); });
+        StageButton("SkipOK", skipDialog.transform, failed.OnSkip);
+        StageButton("SkipCancel", skipDialog.transform, () => { skipDialog.SetActive(false); failed.CloseSkip(); });
         return failed;
     }
 

@@ -46,12 +46,15 @@ public abstract class FibrousRootParent : MonoBehaviour
                 SingletonMonoBehaviour<SoundManager>.Instance.PlaySE("Sounds/SE/se_hairAppear");
             }
         }
+        coroutine = StartCoroutine(WaitEnable(NextEnableTime()));
     }
 
     private IEnumerator WaitEnable(float interval)
     {
         // 表示 -> 非表示までの時間待ち
         yield return new WaitForSeconds(interval);
+        thisCollider.enabled = false;
+        coroutine = StartCoroutine(WaitDisable(NextDisableTime()));
     }
 
     /// <summary>

@@ -30,6 +30,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 	void Start()
 	{
 		StageData = LocalCacheManager.Load(Const.SelectStageTag, GameDataManager.FirstViewStageData());
+		LocalCacheManager.Save(Const.SelectStageTag, StageData);
 		RadishManager.Instance.Initialize(StageData);
 		RadishManager.Instance.LoadGorilla();
 		AnalyticsManager.StageBegin(StageData);
@@ -104,6 +105,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 	public void OpenContinue()
 	{
 		GameState = GameState.Continue;
+		RadishManager.Instance.StopGorilla();
 		DialogManager.Instance.ShowSelectDialog("コンティニュー", "続けますか？", result =>
 		{
 			if (result)

@@ -1,4 +1,4 @@
-// Stand-in for the i-mobile ads plug-in: spots are ready at once, ads show nothing but a log line,
+// Stand-in for the i-mobile ads plug-in: spots are ready at once and again after each show, ads show nothing but a log line,
 // native ads come back as requestAdCount objects with a blank image.
 using System;
 using System.Collections.Generic;
@@ -45,17 +45,27 @@ public static class IMobileSdkAdsUnityPlugin
     public static void start(string spotId)
     {
         started.Add(spotId);
+        Ready(spotId);
+        if (nativeSpots.ContainsKey(spotId)) Deliver(spotId);
+    }
+
+    // Tells the observer on the next frame that the spot has an ad loaded.
+    static void Ready(string spotId)
+    {
         Host.After(0, () =>
         {
             var target = observer == null ? null : GameObject.Find(observer);
             if (target) target.SendMessage("imobileSdkAdsSpotDidReady", spotId);
         });
-        if (nativeSpots.ContainsKey(spotId)) Deliver(spotId);
     }
 
     public static void stop(string spotId) { started.Remove(spotId); }
 
-    public static void show(string spotId) { Host.Write("[ad] show interstitial"); }
+    public static void show(string spotId)
+    {
+        Host.Write("[ad] show interstitial");
+        Ready(spotId);
+    }
 
     public static int show(string spotId, AdType type, AdAlignPosition align, AdValignPosition valign, bool background)
     {

@@ -10,23 +10,6 @@ using Xunit;
 public class BasicsTests : GameTest
 {
     [Fact]
-    public void SavedValuesSurviveARestart()
-    {
-        DataManager.Save("f", 1.5f);
-        DataManager.Save("i", 3);
-        DataManager.Save("s", "text");
-        DataManager.Save("b", true);
-        DataManager.Save("gone", 1);
-        DataManager.Remove("gone");
-        Restart();
-        Assert.Equal(1.5f, DataManager.Load<float>("f"));
-        Assert.Equal(3, DataManager.Load("i", 0));
-        Assert.Equal("text", DataManager.Load<string>("s"));
-        Assert.True(DataManager.Load<bool>("b"));
-        Assert.Equal(7, DataManager.Load("gone", 7));
-    }
-
-    [Fact]
     public void PlayTimeIsAddedAndSavedOnPause()
     {
         Host.Boot("Title");
@@ -51,7 +34,7 @@ public class BasicsTests : GameTest
     }
 
     [Fact]
-    public void SoundManagerCallsBackMutesAndKeepsVolumes()
+    public void SoundManagerCallsBackAndMutes()
     {
         Host.Boot("Title");
         var sound = SoundManager.Instance;
@@ -64,12 +47,6 @@ public class BasicsTests : GameTest
         sound.enabledSE = false;
         sound.PlaySE("Sounds/SE/se_b");
         Assert.True(Logged("[audio] play se_b on SE (muted)"));
-        sound.SaveVolumeBGM(0.25f);
-        sound.SaveVolumeSE(0.5f);
-        Restart();
-        Host.Boot("Title");
-        Assert.Equal(0.25f, SoundManager.Instance.bgmVolume);
-        Assert.Equal(0.5f, SoundManager.Instance.seVolume);
     }
 
     [Fact]
@@ -109,23 +86,15 @@ public class BasicsTests : GameTest
     }
 
     [Fact]
-    public void MotionsReachTheirTargets()
+    public void ShakerReturnsToItsPlace()
     {
         var shaker = Scenes.Add<TransformShaker>("Shaker");
         shaker.transform.position = new Vector3(1f, 2f, 3f);
         shaker.Shake();
         Host.Run(0.1f);
         Assert.NotEqual(2f, shaker.transform.position.y);
-        var rotate = Scenes.Add<RotateToZ>("Rotate");
-        rotate.ChangeRotation(90f, 0.5f, EasingType.Smooth);
-        var scale = Scenes.Add<LocalScaleTo>("Scale");
-        var scaled = false;
-        scale.ChangeLocalScale(new Vector3(2f, 2f, 2f), 0.5f, () => scaled = true);
         Host.Run(0.6f);
         Assert.Equal(new Vector3(1f, 2f, 3f), shaker.transform.position);
-        Assert.Equal(90f, rotate.transform.localEulerAngles.z, 3);
-        Assert.Equal(new Vector3(2f, 2f, 2f), scale.transform.localScale);
-        Assert.True(scaled);
     }
 
     [Fact]

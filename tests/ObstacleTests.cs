@@ -1,5 +1,5 @@
 /*
- * Stage obstacles through the Stage scene and the example's prefabs: hair cycles, sensors,
+ * Stage obstacles through the Stage scene and the example's prefabs: hair and root cycles, sensors,
  * continue, gorilla, items and zones, sparrows, the stage skip and the girl.
  */
 using System;
@@ -116,6 +116,25 @@ public class ObstacleTests : GameTest
         }
     }
 
+    [Fact]
+    public void FibrousRootShowsAndHidesAtItsTimes()
+    {
+        Play(0);
+        var collider = Spawn<FibrousRootOrder>("StageBlock3").GetComponent<Collider>();
+        var from = Host.Now;
+        var changes = new List<float>();
+        for (var i = 0; i < 6 * 60; i++)
+        {
+            Host.Frame();
+            if (collider.enabled != (changes.Count % 2 == 1)) changes.Add(Host.Now - from);
+        }
+        // first offset 1, then shown 0.5, hidden 1, shown 1, hidden 2
+        var expected = new[] { 1f, 0.5f, 1f, 1f, 2f };
+        Assert.Equal(expected.Length, changes.Count);
+        var gaps = changes.Zip(changes.Prepend(0f), (t, before) => t - before);
+        Assert.All(gaps.Zip(expected), x => Assert.InRange(x.First, x.Second - 0.04f, x.Second + 0.04f));
+    }
+
     /// <summary>A shown hair put on the saitou: the continue animation, then the dialog.</summary>
     HairParent Hit()
     {
@@ -169,11 +188,11 @@ public class ObstacleTests : GameTest
             Host.Frame();
             if (radish.ScrollRadishCount < 2) Assert.Equal(y - 0.5f, gorilla.transform.position.y, 3);
         }
-        var from = gorilla.transform.position.y;
-        Host.Run(1f);
-        Assert.InRange(gorilla.transform.position.y - from, 1f, 2f);
         Place(gorilla, At(-1.5f));
         Host.Run(1.5f);
+        var waiting = gorilla.transform.position.y;
+        Host.Run(4f);
+        Assert.Equal(waiting, gorilla.transform.position.y);
         Assert.True(Host.Click("Cancel"));
         Host.Run(1.5f);
         Ended("FailedGorilla");
@@ -277,7 +296,13 @@ public class ObstacleTests : GameTest
         Host.Run(1.5f);
         Assert.Equal(then != null, Host.Click("Skip"));
         if (then == null) return;
+        Assert.Equal("[ad] rectangle hide", Host.Log.Last(l => l.StartsWith("[ad]")));
+        Assert.True(Host.Click("SkipCancel"));
+        Assert.Equal("[ad] rectangle show", Host.Log.Last(l => l.StartsWith("[ad]")));
+        Assert.True(Host.Click("Skip"));
+        Assert.True(Host.Click("SkipOK"));
         Host.Run(2f);
+        Assert.Equal(1, Host.Log.Count(l => l.StartsWith("[ad] movie")));
         Assert.Equal(StageState.Skipped, GameDataManager.GameData.stages[stage].StageState);
         Ended("Skipped");
         Assert.Contains(then, Host.Log);

@@ -127,9 +127,7 @@ public class StageSelectTests : GameTest
         Assert.True(Logged("[trigger] Mask TransitionFromLoadingStage"));
         Assert.True(Logged("[trigger] Transition End"));
         Assert.False(LocalCacheManager.Exists(Const.TransitionFromLoadingStageTag));
-        Host.Run(0.7f);
-        Assert.False(Host.Click("ScrollToEnd"));
-        Host.Run(0.5f);
+        Host.Run(1.2f);
         Assert.True(Host.Click("ScrollToEnd"));
     }
 

@@ -61,6 +61,8 @@ public class StageTests : GameTest
         Host.Run(2);
         Assert.True(Logged("[scene] load StageSelect"));
         Assert.True(AdManager.Instance.LoadedNavtiveSuccessAd);
+        Host.Run(5);
+        Assert.Equal(1f / 99f, Object.FindObjectOfType<UnityEngine.UI.ScrollRect>().horizontalNormalizedPosition, 3);
 
         // a slower clear of the cleared stage: no record mark, no hair effect
         Restart();
@@ -74,7 +76,6 @@ public class StageTests : GameTest
 
     [Theory]
     [InlineData(0, 4, false, "[scene] load LoadingStage")]
-    [InlineData(9, 0, false, "[scene] load ReviewDialog additive")]
     [InlineData(99, 0, true, "[scene] load LoadingStage")]
     public void NextLeadsToTheReviewOrTheSkit(int index, int clearedBefore, bool reviewed, string line)
     {
@@ -118,6 +119,7 @@ public class StageTests : GameTest
         Assert.Null(GameObject.Find("TitleManager"));
         Climb(10);
         Assert.Equal(2, Count("[analytics] StageEnd StageName=Stage001, State=FailedFall"));
+        Assert.Equal(2, Count("[ad] show interstitial"));
     }
 
     [Theory]

@@ -19,6 +19,7 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { Set(name, value); }
         public bool GetBool(string name) { return parameters.Find(p => p.name == name).value is true; }
         public void SetInteger(string name, int value) { Set(name, value); }
+        public int GetInteger(string name) { return parameters.Find(p => p.name == name).value is int value ? value : 0; }
 
         void Set(string name, object value)
         {

@@ -7,7 +7,7 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         /// <summary>Placeholder clips last one second.</summary>
-        public float length { get; set; } = 1f;
+        public float length { get; } = 1f;
     }
 
     public class AudioSource : Behaviour

@@ -32,7 +32,7 @@ namespace UnityEngine
 
         internal static string ActiveScene;
         internal static int frame;
-        internal static bool mouseDown, mouseUp, mouseHeld;
+        internal static bool mouseDown, mouseUp;
         internal static Vector3 mousePosition;
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
@@ -376,7 +376,7 @@ namespace UnityEngine
             live.Clear(); deferred.Clear(); destroyQueue.Clear(); after.Clear(); running.Clear();
             pendingLoads.Clear(); loaded.Clear(); touching.Clear(); keys.Clear(); Log.Clear(); Exceptions.Clear();
             deferDepth = 0; frame = 0; Now = 0; Time.timeScale = 1f; Time.deltaTime = 0f; ActiveScene = null;
-            mouseDown = mouseUp = mouseHeld = false;
+            mouseDown = mouseUp = false;
             Application.persistentDataPath = persistentDataPath ?? Application.DefaultDataPath();
             foreach (var r in resets.ToList()) r();
             foreach (var t in GameAssembly().GetTypes().Where(t => !t.ContainsGenericParameters)
@@ -404,9 +404,9 @@ namespace UnityEngine
         public static void Tap(Vector2 position)
         {
             mousePosition = new Vector3(position.x, position.y, 0f);
-            mouseDown = mouseHeld = true;
+            mouseDown = true;
             Frame();
-            mouseDown = mouseHeld = false;
+            mouseDown = false;
             mouseUp = true;
             Frame();
             mouseUp = false;

@@ -30,12 +30,8 @@ namespace UnityEngine
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name; }
 
-        public static T Instantiate<T>(T original) where T : Object { return Copier.Copy(original, null, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Copier.Copy(original, parent, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return Copier.Copy(original, null, t => { t.position = position; t.rotation = rotation; });
-        }
+        public static T Instantiate<T>(T original) where T : Object { return Copier.Copy(original, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Copier.Copy(original, parent); }
 
         public static void Destroy(Object obj, float t = 0f)
         {
@@ -70,7 +66,6 @@ namespace UnityEngine
         public Transform transform { get { return owner.transform; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
@@ -120,10 +115,6 @@ namespace UnityEngine
             foreach (var c in coroutines.Where(c => c.routines.Contains(routine)).ToList()) StopCoroutine(c);
         }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToList()) StopCoroutine(c); }
-        public void Invoke(string methodName, float time)
-        {
-            Host.After(time, () => { if (this) Host.Call(this, methodName, null, false); });
-        }
     }
 
     public sealed class Coroutine
@@ -172,7 +163,6 @@ namespace UnityEngine
         internal bool asset;
         bool activeSelfValue = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -210,8 +200,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { r.m_Type0, r.m_Type1 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             Host.Refresh(c);
@@ -258,7 +247,7 @@ namespace UnityEngine
     /// <summary>Copies a hierarchy as Object.Instantiate does: serialized fields, references inside the copy remapped.</summary>
     static class Copier
     {
-        internal static T Copy<T>(T original, Transform parent, Action<Transform> place) where T : Object
+        internal static T Copy<T>(T original, Transform parent) where T : Object
         {
             if (original is ScriptableObject so)
             {
@@ -281,7 +270,6 @@ namespace UnityEngine
             var root = (GameObject)map[source];
             root.name = source.name + "(Clone)";
             if (parent != null) root.transform.SetParent(parent, false);
-            place?.Invoke(root.transform);
             Host.EndDefer();
             return (T)map[original];
         }

@@ -18,7 +18,6 @@ namespace UnityEngine.Events
         [NonSerialized] List<TCall> runtime;
         List<TCall> Runtime { get { return runtime ?? (runtime = new List<TCall>()); } }
         public void AddListener(TCall call) { (Host.deferDepth > 0 ? persistent : Runtime).Add(call); }
-        public void RemoveListener(TCall call) { Runtime.Remove(call); }
         public void RemoveAllListeners() { Runtime.Clear(); }
         protected List<TCall> Calls { get { return persistent.Concat(Runtime).ToList(); } }
     }
