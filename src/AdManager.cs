@@ -254,7 +254,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
             LoadedNavtiveSuccessAd = true;
             IMobileSdkAdsUnityPlugin.stop(getAdConst(spot_id_s));
             
-        }, nativeAdParams, this.iMobileNatieSuccessAdViewId,spot_id_s);
+        }, nativeAdParams, ref this.iMobileNatieSuccessAdViewId,spot_id_s);
     }
     /// <summary>
     /// ネイティブローディング広告のスタート
@@ -278,7 +278,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
             NativeLoadingAdObject = adArray[0];
             LoadedNavtiveLoadingAd = true;
             IMobileSdkAdsUnityPlugin.stop(getAdConst(spot_id_l));
-        }, nativeAdParams, this.iMobileNatieLoadingAdViewId,spot_id_l);
+        }, nativeAdParams, ref this.iMobileNatieLoadingAdViewId,spot_id_l);
     }
     
 
@@ -313,7 +313,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
     /// </summary>
     /// <param name="callBack">コールバック呼び出しメソッド</param>
     /// <param name="adParams">パラメータ指定</param>
-    private void _setNativeAdCallback(System.Action<IMobileNativeAdObject[]> callBack, IMobileNativeAdParams adParams, int viewId, RAD_CONST spotId)
+    private void _setNativeAdCallback(System.Action<IMobileNativeAdObject[]> callBack, IMobileNativeAdParams adParams, ref int viewId, RAD_CONST spotId)
     {
         if (viewId == 0)
         {
@@ -388,6 +388,8 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
     public void MaioOnFailed()
     {
         Screen.orientation = ScreenOrientation.Portrait;
+        SoundManager.Instance.UnPauseBGM ();
+        Time.timeScale = 1.0f;
     }
 
     public void setMovieRewardCallback(GameObject obj)

@@ -25,14 +25,14 @@ public class BackgroundReplicator : MonoBehaviour
             Replace(source, i * nodeWidthBackground, flipX);
             if (replaceFlipY)
             {
-                Replace(source, i * nodeWidthBackground, flipX).SetLocalScaleY(-3);
+                Replace(source, i * nodeWidthBackground, flipX).SetLocalScaleY(-1);
             }
         }
         Replace(source, -2 * nodeWidthBackground, replaceFlipX);
         if (replaceFlipY)
         {
-            Replace(source, -2 * nodeWidthBackground, replaceFlipX).SetLocalScaleY(-3);
-            Replace(source, -1 * nodeWidthBackground, false).SetLocalScaleY(-3);
+            Replace(source, -2 * nodeWidthBackground, replaceFlipX).SetLocalScaleY(-1);
+            Replace(source, -1 * nodeWidthBackground, false).SetLocalScaleY(-1);
         }
     }
 

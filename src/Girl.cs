@@ -4,9 +4,9 @@ using UnityEngine;
 public class Girl : MonoBehaviour
 {
     [Header("重力加速度")]
-    public float gravity = Physics.gravity.y;
+    public float gravity = -9.81f;
     [Header("最大落下速度")]
-    public float maxFallSpeed = Physics.gravity.y;
+    public float maxFallSpeed = -9.81f;
     [Header("一度に登る力")]
     public float power = 5f;
     [Header("しがみつき時間")]

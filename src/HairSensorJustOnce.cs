@@ -8,9 +8,7 @@ public class HairSensorJustOnce : HairSensor
 	{
 		if (switchPushed || transform.position.y - collider.transform.position.y < 0f) { return; }
 
-		collider.transform.FindComponent<Saitou>(saitou => { hairNormal.ImmidiateEnable(); });
-		switchPushed = true;
-		switchSpriteRenderer.sprite = onSprite;
+		collider.transform.FindComponent<Saitou>(saitou => { hairNormal.ImmidiateEnable(); switchPushed = true; switchSpriteRenderer.sprite = onSprite; });
 	}
 
 	protected override void OnTriggerExit(Collider collider)

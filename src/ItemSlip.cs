@@ -6,7 +6,7 @@ public class ItemSlip : Item<Slip>
     [Header( "しがみつき時間" )]
     public float withstandTime;
     [Header( "重力加速度" )]
-    public float gravity = Physics.gravity.y * 0.5f;
+    public float gravity = -9.81f * 0.5f;
     [Header( "一度に登る力" )]
     public float power = 10f;
 

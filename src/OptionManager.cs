@@ -85,7 +85,7 @@ public class OptionManager : MonoBehaviour
     void Update()
     {
         // 戻るボタンが押された時
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             canvasAnimator.SetTrigger("End");
         }

@@ -836,7 +836,7 @@ public class RadishManager : SingletonMonoBehaviour<RadishManager>
 			} else if (position.y >= point.y)
 			{
 				if (backup != null
-				    && ((Vector3) backup).y < point.y)
+				    && ((Vector3) backup).y > point.y)
 				{
 					continue;
 				}

@@ -37,7 +37,7 @@ public class ReviewDialogManager : MonoBehaviour
     void Update()
     {
         // 戻るボタンが押された時
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             Review(false);
             canvasAnimator.SetTrigger("End");

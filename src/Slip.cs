@@ -14,7 +14,7 @@ public class Slip : StatusAilment
     tmpWithstandTime,
     tmpFatiguePower,
     tmpFatigueWithstandTime;
-    public float gravity = Physics.gravity.y * 0.5f;
+    public float gravity = -9.81f * 0.5f;
     public float power = 10f;
     public float fatiguePower = 10f;
 

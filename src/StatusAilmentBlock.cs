@@ -43,7 +43,7 @@ public class StatusAilmentBlockRoughness : StatusAilmentBlock
 
 public class StatusAilmentBlockSlip : StatusAilmentBlock
 {
-    public float gravity = Physics.gravity.y * 0.5f;
+    public float gravity = -9.81f * 0.5f;
     public float power = 5;
     public float withstandTime;
     public float fatiguePower = 5;

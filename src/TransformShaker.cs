@@ -12,6 +12,7 @@ public class TransformShaker : MonoBehaviour
     public int higeShakeCount = 2;
 
     Vector3 position;
+    int shaking;
 
     public void Shake()
     {
@@ -25,7 +26,7 @@ public class TransformShaker : MonoBehaviour
 
     IEnumerator Lerp(float _distance, float _time, int _count)
     {
-        position = transform.position;
+        if (shaking++ == 0) position = transform.position;
         float t = 0;
         while (t < 1)
         {
@@ -36,6 +37,6 @@ public class TransformShaker : MonoBehaviour
             yield return null;
         }
 
-        transform.position = position;
+        if (--shaking == 0) transform.position = position;
     }
 }

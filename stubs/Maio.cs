@@ -1,5 +1,6 @@
 // Stand-in for the maio movie reward ad plug-in: always ready; a shown movie "plays" for one real second,
-// then reports finish and close through the listener flags (its finish/close events do not arrive).
+// then reports finish and close through the listener flags (its finish/close events do not arrive),
+// or its failure while the host's failing is set.
 using System;
 using UnityEngine;
 
@@ -13,6 +14,9 @@ public static class Maio
     public static event Action<string> OnClosedAd;
     public static event Action<string, string> OnFailed;
 
+    /// <summary>Host control: shown movies fail to play.</summary>
+    public static bool failing;
+
     static string zone;
     static MaioBridgeListener listener;
 
@@ -22,6 +26,7 @@ public static class Maio
         {
             zone = null;
             listener = null;
+            failing = false;
             OnInitialized = null; OnChangedCanShow = null; OnStartAd = null; OnFinishedAd = null;
             OnClickedAd = null; OnClosedAd = null; OnFailed = null;
         });
@@ -51,6 +56,7 @@ public static class Maio
         // The game stops time while the movie plays, so wait 60 frames (one second) instead of game time.
         AfterFrames(60, () =>
         {
+            if (failing) { bridge.FailedFlag = true; return; }
             bridge.FinishFlag = true;
             bridge.CloseFlag = true;
         });

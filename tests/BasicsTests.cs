@@ -93,6 +93,7 @@ public class BasicsTests : GameTest
         shaker.Shake();
         Host.Run(0.1f);
         Assert.NotEqual(2f, shaker.transform.position.y);
+        shaker.HigeShake();
         Host.Run(0.6f);
         Assert.Equal(new Vector3(1f, 2f, 3f), shaker.transform.position);
     }

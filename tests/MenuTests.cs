@@ -114,9 +114,10 @@ public class MenuTests : GameTest
         Host.Slide("BGMSlider", 0.3f);
         Host.Slide("SESlider", 0f);
         Assert.Equal((0.3f, true, 0f, false), (sound.bgmVolume, sound.enabledBGM, sound.seVolume, sound.enabledSE));
-        if (escape) Host.Key(KeyCode.Escape);
+        if (escape) Host.Key(KeyCode.Escape, 3);
         else Host.Click("Close");
         Host.Run(0.6f);
+        Assert.Equal(1, Count("[trigger] OptionCanvas End"));
         Assert.True(Logged("[scene] unload Option"));
 
         Restart();
@@ -142,11 +143,11 @@ public class MenuTests : GameTest
         Host.Click("Next");
         Host.Run(1);
         Assert.True(Logged("[scene] load ReviewDialog additive"));
-        if (answer == "Escape") Host.Key(KeyCode.Escape);
+        if (answer == "Escape") Host.Key(KeyCode.Escape, 3);
         else Assert.True(Host.Click(answer));
         Host.Run(2);
         Assert.Equal(answer == "Yes", Logged("[url] " + Const.ReviewURL));
-        Assert.True(Logged("[analytics] Review StageName=Stage010, Transition=" + (answer == "Yes")));
+        Assert.Equal(1, Count("[analytics] Review StageName=Stage010, Transition=" + (answer == "Yes")));
         Assert.Equal(Application.version, DataManager.Load<string>(Const.ReviewDisableTag));
         Assert.True(Logged("[scene] unload ReviewDialog") && Logged("[scene] load StageSelect"));
     }

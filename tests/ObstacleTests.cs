@@ -219,7 +219,7 @@ public class ObstacleTests : GameTest
             ItemConfusion => Object.FindObjectOfType<Confusion>().cameraFilter.enabled,
             ItemBadWithDirections => Camera.main.transform.eulerAngles.z is > 1f and < 359f,
             ItemFat => Object.FindObjectOfType<Overweight>().sudou.activeSelf,
-            _ => saitou.gravity > Physics.gravity.y,
+            _ => saitou.gravity > -9.81f,
         };
         Assert.False(Active());
         Place(item, At(0f));
@@ -300,9 +300,14 @@ public class ObstacleTests : GameTest
         Assert.True(Host.Click("SkipCancel"));
         Assert.Equal("[ad] rectangle show", Host.Log.Last(l => l.StartsWith("[ad]")));
         Assert.True(Host.Click("Skip"));
+        Maio.failing = true;
         Assert.True(Host.Click("SkipOK"));
         Host.Run(2f);
-        Assert.Equal(1, Host.Log.Count(l => l.StartsWith("[ad] movie")));
+        Assert.Equal(1f, Time.timeScale);
+        Maio.failing = false;
+        Assert.True(Host.Click("SkipOK"));
+        Host.Run(2f);
+        Assert.Equal(2, Host.Log.Count(l => l.StartsWith("[ad] movie")));
         Assert.Equal(StageState.Skipped, GameDataManager.GameData.stages[stage].StageState);
         Ended("Skipped");
         Assert.Contains(then, Host.Log);

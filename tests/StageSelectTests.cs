@@ -235,6 +235,12 @@ public class StageSelectTests : GameTest
         Host.Click("ScrollToBegin");
         Host.Run(3f);
         Assert.Equal(0f, material.GetFloat(lerp));
+
+        // a background replicated with flipped rows mirrors them at its own scale
+        var replicator = Object.FindObjectOfType<BackgroundReplicator>();
+        replicator.replaceFlipY = true;
+        var scales = Object.Instantiate(replicator.gameObject).transform.Cast<Transform>().Select(t => t.localScale.y);
+        Assert.Equal(new[] { -1f, 1f }, scales.Distinct().OrderBy(y => y));
     }
 
     [Fact]

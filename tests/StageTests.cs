@@ -72,6 +72,13 @@ public class StageTests : GameTest
         Assert.Null(GameObject.Find("SuccessResult/Record"));
         Assert.Null(GameObject.Find("SuccessResult/HairEffect"));
         Assert.False(Logged("[audio] play se_takashi_record on SE"));
+
+        // the Saitou clings between the nearest points of the radish's edge above and below him
+        var edge = Object.FindObjectOfType<EdgeCollider2D>();
+        edge.points = new[] { new Vector2(0f, -10f), new Vector2(5f, -5f), Vector2.zero, new Vector2(0f, 10f) };
+        var clingX = float.NaN;
+        RadishManager.Instance.FindAdsorptionPositionAndAngle(edge.transform.position - new Vector3(0f, 1f, 0f), (x, angle) => clingX = x);
+        Assert.Equal(edge.transform.position.x + 1f, clingX, 3);
     }
 
     [Theory]

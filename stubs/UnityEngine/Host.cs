@@ -35,6 +35,7 @@ namespace UnityEngine
         internal static bool mouseDown, mouseUp;
         internal static Vector3 mousePosition;
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static readonly List<string> Log = new List<string>();
         public static readonly List<Exception> Exceptions = new List<Exception>();
@@ -374,7 +375,7 @@ namespace UnityEngine
         {
             foreach (var g in live) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             live.Clear(); deferred.Clear(); destroyQueue.Clear(); after.Clear(); running.Clear();
-            pendingLoads.Clear(); loaded.Clear(); touching.Clear(); keys.Clear(); Log.Clear(); Exceptions.Clear();
+            pendingLoads.Clear(); loaded.Clear(); touching.Clear(); keys.Clear(); keysDown.Clear(); Log.Clear(); Exceptions.Clear();
             deferDepth = 0; frame = 0; Now = 0; Time.timeScale = 1f; Time.deltaTime = 0f; ActiveScene = null;
             mouseDown = mouseUp = false;
             Application.persistentDataPath = persistentDataPath ?? Application.DefaultDataPath();
@@ -412,11 +413,12 @@ namespace UnityEngine
             mouseUp = false;
         }
 
-        /// <summary>A key held for one frame.</summary>
-        public static void Key(KeyCode key)
+        /// <summary>A key held for some frames (down in the first).</summary>
+        public static void Key(KeyCode key, int frames = 1)
         {
             keys.Add(key);
-            Frame();
+            keysDown.Add(key);
+            for (var i = 0; i < frames; i++) { Frame(); keysDown.Remove(key); }
             keys.Remove(key);
             Frame();
         }
