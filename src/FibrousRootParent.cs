@@ -39,7 +39,7 @@ public abstract class FibrousRootParent : MonoBehaviour
         // 非表示 -> 表示までの時間待ち
         yield return new WaitForSeconds(interval);
         thisCollider.enabled = true;
-        if (SingletonMonoBehaviour<GameManager>.Instance.GameState >= GameState.Main && (int)SingletonMonoBehaviour<GameManager>.Instance.GameState < (int)GameState.GoalEnding)
+        if (SingletonMonoBehaviour<GameManager>.Instance.GameState >= GameState.Main && SingletonMonoBehaviour<GameManager>.Instance.GameState < GameState.GoalEnding)
         {
             if (-Camera.main.orthographicSize <= transform.position.y && transform.position.y <= Camera.main.orthographicSize)
             {

@@ -60,7 +60,7 @@ public abstract class HairParent : MonoBehaviour
 		yield return new WaitForSeconds(interval);
 		thisCollider.enabled = true;
 
-		if ((int)GameManager.Instance.GameState >= 3 && (int)GameManager.Instance.GameState < 8)
+		if (GameManager.Instance.GameState >= GameState.Main && GameManager.Instance.GameState < GameState.GoalEnding)
 		{
 			if (-Camera.main.orthographicSize <= transform.position.y && transform.position.y <= Camera.main.orthographicSize)
 			{

@@ -160,7 +160,7 @@ public class Saitou : MonoBehaviour
     bool isPlayingTiredSE;
     void Update()
     {
-        if( (int)saitouState < 5 ) Adsorption();
+        if( saitouState < SaitouState.Dead ) Adsorption();
 
         if( saitouState == SaitouState.GoalGround && Input.GetMouseButtonDown( 0 ) &&
             ( transform.position.ToVector2() - Camera.main.ScreenToWorldPoint( Input.mousePosition ).ToVector2() ).MagnitudeNotSqrt() < 1.5f * 1.5f ){
@@ -212,7 +212,7 @@ public class Saitou : MonoBehaviour
     {
         SingletonMonoBehaviour<RadishManager>.Instance.FindAdsorptionPositionAndAngle( transform.position, ( positionX, targetAngle )=>{
             transform.SetPositionX( positionX );
-            if( (int)saitouState == 0 ) transform.SetLocalEulerAnglesZ( 0 );
+            if( saitouState == SaitouState.Stand ) transform.SetLocalEulerAnglesZ( 0 );
             else {
                 targetAngle = Mathf.Clamp( targetAngle, -45, 45 );
                 float angleZ = transform.eulerAngles.z;
