@@ -193,7 +193,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
             float originalWidth = 300;
             float originalHeight = 250;
             //レターボックスの大きさを計算
-            float rate = (float)Screen.height / (float)h;
+            float rate = (float)Screen.height / h;
             float letterBoxHeight = originalHeight * (canvasHeight / 568) * (1 - (1 - rate) * rate);
             //広告の位置を計算
             int ax = (int)(canvasWidth / 2 - originalWidth / 2);

@@ -27,8 +27,8 @@ public class BackgroundChanger : MonoBehaviour
         material_TexLerp = Shader.PropertyToID("_TexLerp");
 
         var max = GameDataManager.GameData.StageCount - 1;
-        threshold40 = 39.5f / (float)max;
-        threshold80 = 79.5f / (float)max;
+        threshold40 = 39.5f / max;
+        threshold80 = 79.5f / max;
     }
 
     void Start()

@@ -230,7 +230,7 @@ public class LoadingStageManager : MonoBehaviour
                     }
 
                     // ゲージをインターバル計算させる
-                    updateGaugeCoroutine = StartCoroutine(UpdateGauge((float)talkIndex / (float)talkDataList.Count, waitTime));
+                    updateGaugeCoroutine = StartCoroutine(UpdateGauge((float)talkIndex / talkDataList.Count, waitTime));
                 }
                 break;
 
@@ -308,7 +308,7 @@ public class LoadingStageManager : MonoBehaviour
     {
         if (talkData.animationName == LoadingStageManager.ANIMATION_NAME_POSE)
         {
-            canvasAnimator.SetTrigger(talkData.animationName.ToString());
+            canvasAnimator.SetTrigger(talkData.animationName);
             canvasAnimator.SetBool("ZoomEnd", false);
         }
 
@@ -317,7 +317,7 @@ public class LoadingStageManager : MonoBehaviour
             case "Saito":
                 Speak(saitoAnimator, saitoText, talkData);
 
-                if (talkData.animationName.ToString() == LoadingStageManager.ANIMATION_NAME_LAUGH)
+                if (talkData.animationName == LoadingStageManager.ANIMATION_NAME_LAUGH)
                 {
                     StartCoroutine(DelayLaugh(0.3f));
                 }
@@ -326,12 +326,12 @@ public class LoadingStageManager : MonoBehaviour
             case "Sudo":
                 Speak(sudoAnimator, sudoText, talkData);
 
-                if (talkData.animationName.ToString() == LoadingStageManager.ANIMATION_NAME_TUKKOMI)
+                if (talkData.animationName == LoadingStageManager.ANIMATION_NAME_TUKKOMI)
                 {
                     canvasAnimator.SetTrigger("Flash");
                     StartCoroutine(DelaySTukkomi(0.1f));
                 }
-                else if (talkData.animationName.ToString() == LoadingStageManager.ANIMATION_NAME_LAUGH)
+                else if (talkData.animationName == LoadingStageManager.ANIMATION_NAME_LAUGH)
                 {
                     StartCoroutine(DelayLaugh(0.3f));
                 }
@@ -346,7 +346,7 @@ public class LoadingStageManager : MonoBehaviour
 
     private void Speak(Animator animator, Text text, TalkData.Param talkData)
     {
-        animator.SetTrigger(talkData.animationName.ToString());
+        animator.SetTrigger(talkData.animationName);
         text.text = talkData.serif;
     }
 
