@@ -153,7 +153,7 @@ public static partial class Scenes
 
         var overweight = Ailment<Overweight>();
         overweight.effect = StageParticle("FatEffect", overweight.transform);
-        overweight.saiotu = saitou;
+        overweight.saitou = saitou;
         overweight.sudou = Obj("Sudou", body, false);
 
         Ailment<Slip>().saitou = saitou;

@@ -7,7 +7,8 @@ using UnityEngine;
 public class Overweight : StatusAilment
 {
     public ParticleSystem effect;
-    public Saitou saiotu;
+    [UnityEngine.Serialization.FormerlySerializedAs("saiotu")]
+    public Saitou saitou;
     public GameObject sudou;
     public float withstandTime, fatigueWithstandTime;
     float tmpGravity,
@@ -26,18 +27,18 @@ public class Overweight : StatusAilment
 
     protected override void Initialize()
     {
-        tmpGravity = saiotu.gravity;
-        tmpPower = saiotu.power;
-        tmpWithstandTime = saiotu.withstandTime;
-        tmpFatiguePower = saiotu.fatiguePower;
-        tmpFatigueWithstandTime = saiotu.fatigueWithstandTime;
+        tmpGravity = saitou.gravity;
+        tmpPower = saitou.power;
+        tmpWithstandTime = saitou.withstandTime;
+        tmpFatiguePower = saitou.fatiguePower;
+        tmpFatigueWithstandTime = saitou.fatigueWithstandTime;
 
-        saiotu.gravity = gravity;
-        saiotu.power = power;
-        saiotu.withstandTime = withstandTime;
-        saiotu.fatiguePower = fatiguePower;
-        saiotu.fatigueWithstandTime = fatigueWithstandTime;
-        effect.transform.position = saiotu.transform.position;
+        saitou.gravity = gravity;
+        saitou.power = power;
+        saitou.withstandTime = withstandTime;
+        saitou.fatiguePower = fatiguePower;
+        saitou.fatigueWithstandTime = fatigueWithstandTime;
+        effect.transform.position = saitou.transform.position;
         effect.Clear();
         effect.Play();
         sudou.SetActive( true );
@@ -45,12 +46,12 @@ public class Overweight : StatusAilment
 
     protected override void Destruct()
     {
-        saiotu.gravity = tmpGravity;
-        saiotu.power = tmpPower;
-        saiotu.withstandTime = tmpWithstandTime;
-        saiotu.fatiguePower = tmpFatiguePower;
-        saiotu.fatigueWithstandTime = tmpFatigueWithstandTime;
-        effect.transform.position = saiotu.transform.position;
+        saitou.gravity = tmpGravity;
+        saitou.power = tmpPower;
+        saitou.withstandTime = tmpWithstandTime;
+        saitou.fatiguePower = tmpFatiguePower;
+        saitou.fatigueWithstandTime = tmpFatigueWithstandTime;
+        effect.transform.position = saitou.transform.position;
         effect.Clear();
         effect.Play();
         sudou.SetActive( false );
