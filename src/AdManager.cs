@@ -37,8 +37,8 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
     private bool iMobileViewInterstitialReady;
 
 
-    private int iMobileNatieSuccessAdViewId;
-    private int iMobileNatieLoadingAdViewId;
+    private int iMobileNativeSuccessAdViewId;
+    private int iMobileNativeLoadingAdViewId;
     
     public static IMobileNativeAdObject[] NativeSuccessAdObject = new IMobileNativeAdObject[2];
     public static IMobileNativeAdObject NativeLoadingAdObject = null;
@@ -251,10 +251,10 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
             // コールバック成功時に通知するコールバックメソッド          
             NativeSuccessAdObject[0] = adArray[0];
             NativeSuccessAdObject[1] = adArray[1];
-            LoadedNavtiveSuccessAd = true;
+            LoadedNativeSuccessAd = true;
             IMobileSdkAdsUnityPlugin.stop(getAdConst(spot_id_s));
             
-        }, nativeAdParams, ref this.iMobileNatieSuccessAdViewId,spot_id_s);
+        }, nativeAdParams, ref this.iMobileNativeSuccessAdViewId,spot_id_s);
     }
     /// <summary>
     /// ネイティブローディング広告のスタート
@@ -276,9 +276,9 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
         {
             // コールバック成功時に通知するコールバックメソッド
             NativeLoadingAdObject = adArray[0];
-            LoadedNavtiveLoadingAd = true;
+            LoadedNativeLoadingAd = true;
             IMobileSdkAdsUnityPlugin.stop(getAdConst(spot_id_l));
-        }, nativeAdParams, ref this.iMobileNatieLoadingAdViewId,spot_id_l);
+        }, nativeAdParams, ref this.iMobileNativeLoadingAdViewId,spot_id_l);
     }
     
 
@@ -290,7 +290,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
         IMobileSdkAdsUnityPlugin.start(getAdConst(RAD_CONST.IMobileSpotIdNativeLoadingAd));
     }
 
-    public bool LoadedNavtiveSuccessAd {
+    public bool LoadedNativeSuccessAd {
         get {
             return this.nativeSuccessAdLoaded;
         }
@@ -299,7 +299,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
         }
     }
 
-    public bool LoadedNavtiveLoadingAd {
+    public bool LoadedNativeLoadingAd {
         get {
             return this.nativeLoadingAdLoaded;
         }
@@ -426,9 +426,9 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 
 #region const関連
 
-    private string getAdConst(RAD_CONST const_str)
+    private string getAdConst(RAD_CONST adConst)
     {
-        switch (const_str)
+        switch (adConst)
         {
             // i-mobile Publisher ID
             case RAD_CONST.IMobilePublisherId:

@@ -104,7 +104,7 @@ public class LoadingStageManager : MonoBehaviour
             GameDataManager.AddShowedManzaiIndex(chooseData.manzaiData.id);
 
             // NativeAdの読み込みが完了してるならロードする
-            if (SingletonMonoBehaviour<AdManager>.Instance.LoadedNavtiveLoadingAd)
+            if (SingletonMonoBehaviour<AdManager>.Instance.LoadedNativeLoadingAd)
             {
                 isLoadedNativeAd = true;
                 nativeAdText.text = string.Format("[PR]{0}", AdManager.NativeLoadingAdObject.AdTitle);

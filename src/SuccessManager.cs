@@ -56,7 +56,7 @@ public class SuccessManager : SingletonMonoBehaviour<SuccessManager>
 	protected void Start()
 	{
 		// ネイティブ広告のセット・表示
-		if(AdManager.Instance.LoadedNavtiveSuccessAd)
+		if(AdManager.Instance.LoadedNativeSuccessAd)
 		{
 			nativeAdObject.SetActive (true);
 			updatePRWindow ();
@@ -80,7 +80,7 @@ public class SuccessManager : SingletonMonoBehaviour<SuccessManager>
 		base.OnDestroy();
 		// If ads were shown, updatePRWindow has cleared the loaded flag, so loading is restarted
 		// for the next result screen.
-		if (nativeAdObject.activeSelf && ! AdManager.Instance.LoadedNavtiveSuccessAd) {
+		if (nativeAdObject.activeSelf && ! AdManager.Instance.LoadedNativeSuccessAd) {
 			AdManager.Instance.restartNativeSuccessAd ();
 		}
 	}
@@ -204,7 +204,7 @@ public class SuccessManager : SingletonMonoBehaviour<SuccessManager>
 		AdManager.NativeSuccessAdObject[1].setClickListener (nativeAdImageR.gameObject);
 
 		// 処理が終了したのでロードを終了する
-		SingletonMonoBehaviour<AdManager>.Instance.LoadedNavtiveSuccessAd = false;
+		SingletonMonoBehaviour<AdManager>.Instance.LoadedNativeSuccessAd = false;
 	}
 
 	IEnumerator successVoice()

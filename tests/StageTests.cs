@@ -55,12 +55,12 @@ public class StageTests : GameTest
         Assert.NotNull(GameObject.Find("SuccessResult/HairEffect"));
         Assert.True(Logged("[audio] play se_saitou_ore on SE") && Logged("[audio] play se_takashi_record on SE"));
         Assert.True(Logged("[text] AdTextL: [PR]Ad 1") && Logged("[text] AdTextR: [PR]Ad 2"));
-        Assert.False(AdManager.Instance.LoadedNavtiveSuccessAd);
+        Assert.False(AdManager.Instance.LoadedNativeSuccessAd);
 
         Assert.True(Host.Click("Next"));
         Host.Run(2);
         Assert.True(Logged("[scene] load StageSelect"));
-        Assert.True(AdManager.Instance.LoadedNavtiveSuccessAd);
+        Assert.True(AdManager.Instance.LoadedNativeSuccessAd);
         Host.Run(5);
         Assert.Equal(1f / 99f, Object.FindObjectOfType<UnityEngine.UI.ScrollRect>().horizontalNormalizedPosition, 3);
 
