@@ -104,11 +104,11 @@ public abstract class HairParent : MonoBehaviour
 
 		foreach (Transform child in transform)
 		{
-			foreach (Transform toy in child)
+			foreach (Transform grandchild in child)
 			{
-				if (!toy.name.Contains("hair_hole"))
+				if (!grandchild.name.Contains("hair_hole"))
 				{
-					Destroy(toy.gameObject);
+					Destroy(grandchild.gameObject);
 				}
 			}
 

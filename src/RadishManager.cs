@@ -311,17 +311,17 @@ public class RadishManager : SingletonMonoBehaviour<RadishManager>
 		{
 			var max_y = -10f;
 			var max_v = Vector2.zero;
-			var di = false;
+			var found = false;
 			foreach (var v in vertices)
 			{
 				if (v.x < -2f && v.y < minus_y && max_y < v.y)
 				{
 					max_y = v.y;
 					max_v = v;
-					di = true;
+					found = true;
 				}
 			}
-			if (di)
+			if (found)
 			{
 				j++;
 				minus_y = max_v.y;
