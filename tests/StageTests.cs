@@ -23,7 +23,7 @@ public class StageTests : GameTest
         Host.Run(3);
     }
 
-    /// <summary>Taps until the goal, then waits for the result's voices. The blocks' hairs (issue 5)
+    /// <summary>Taps until the goal, then waits for the result's voices. The blocks' hairs
     /// are cleared as a continue clears them, so the climb does not rest on their timing.</summary>
     static void ClimbToGoal(float interval = 0.25f)
     {
